@@ -705,7 +705,7 @@ public class GameData
             TimeSpan delta = current - data.visitDates[i];
             // Visits less than a day apart are skipped. Each gap of 1 to <2 days counts one day
             // and moves the reference back. A larger gap ends the streak. For example visits at
-            // now-30h and now-50h give 2.
+            // now-30h and now-50h give 1, as the second is under a day before the first.
             if (delta.Days == 0)
                 continue;
             if (delta.Days == 1) {

@@ -62,7 +62,7 @@ public class LoseState : DNGameState
 			container.transform.DOLocalMoveY(0, 0.8f).OnComplete(OnShowComplete).SetEase(Ease.OutQuart);
 		}
 
-		GameData.GetInstance().ReportHatChallengeAction(HatChallengeAction.endGameInEndlessMode, GameData.GetInstance().GetGameplays());
+		GameData.GetInstance().ReportHatChallengeAction(HatChallengeAction.endGameInEndlessMode, GameData.GetInstance().GetEndlessGameplays());
 		GameData.GetInstance().ReportHatChallengeAction(HatChallengeAction.score, GameData.GetInstance().GetBestScore());
 
 		// Touches and back are blocked 1.5 seconds while a newly unlocked hat is shown here; with

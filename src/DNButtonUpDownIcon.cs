@@ -1,0 +1,5 @@
+/// <summary>
+/// A button whose up and down icons are art.
+/// </summary>
+public class DNButtonUpDownIcon : DNGuiObject
+{}

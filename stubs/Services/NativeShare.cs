@@ -1,0 +1,33 @@
+// Stand-in for the share sheet and the screen capture: there is no renderer, so a screenshot is a
+// blank screen-sized texture, and sharing prints the text.
+using System;
+using UnityEngine;
+
+public class NativeShare
+{
+	private static NativeShare instance;
+	private Texture2D prepared;
+
+	public static NativeShare GetInstance()
+	{
+		return instance ??= new NativeShare();
+	}
+
+	public Texture2D GetScreenshotTexture()
+	{
+		return new Texture2D(1080, 1920);
+	}
+
+	/// <summary>
+	/// Keeps the screenshot to share.
+	/// </summary>
+	public void PrepareScreenshotTexture()
+	{
+		prepared = GetScreenshotTexture();
+	}
+
+	public void ShareScreenshotWithText(string text)
+	{
+		Console.WriteLine("share: " + text + (prepared != null ? " (with screenshot)" : ""));
+	}
+}
