@@ -52,8 +52,7 @@ public class ContinueForAdsState : DNGameState
 			if(timerValue <= 0)
 			{
 				timerValue = 0;
-				// Set before closing so the timeout fires only once.
-				hidding = true;
+				// Closing sets hidding, so the timeout fires only once.
 				OnCloseTouch();		
 			}
 		}
@@ -69,6 +68,9 @@ public class ContinueForAdsState : DNGameState
 
 	void OnShowRewardedVideo()
 	{
+		if(hidding)
+			return;
+		hidding = true;
 		RunHideGuiTweens();
 		 // The 0.7 second delay lets the hide tweens finish before the pop and callback.
 		 AddGameObject(new DNTimer(() => 
@@ -80,6 +82,9 @@ public class ContinueForAdsState : DNGameState
 
 	void OnCloseTouch()
 	{
+		if(hidding)
+			return;
+		hidding = true;
 		RunHideGuiTweens();
 		 AddGameObject(new DNTimer(() => 
 		{

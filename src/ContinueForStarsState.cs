@@ -71,7 +71,6 @@ public class ContinueForStarsState : DNGameState
 			if(timerValue <= 0)
 			{
 				timerValue = 0;
-				hidding = true;
 				OnCloseTouch();		
 			}
 		}
@@ -86,6 +85,9 @@ public class ContinueForStarsState : DNGameState
 
 	void OnStarsTouch()
 	{
+		if(hidding)
+			return;
+		hidding = true;
 		// Charges the shown price, then refreshes the play state's coin panel so the new balance
 		// appears.
 		GameData.GetInstance().BuyRessurect(Constants.CONTINUE_FOR_STARS_COST * PlayState.GetInstance().GetResForStarsNum() - 1);
@@ -102,6 +104,9 @@ public class ContinueForStarsState : DNGameState
 	
 	void OnShowRewardedVideo()
 	{
+		if(hidding)
+			return;
+		hidding = true;
 		RunHideGuiTweens();		
 		 AddGameObject(new DNTimer(() => 
 		{
@@ -112,6 +117,9 @@ public class ContinueForStarsState : DNGameState
 	
 	void OnCloseTouch()
 	{
+		if(hidding)
+			return;
+		hidding = true;
 		RunHideGuiTweens();		
 		 AddGameObject(new DNTimer(() => 
 		{

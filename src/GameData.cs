@@ -277,7 +277,7 @@ public class GameData
         try 
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Create(fileName);
+            using FileStream file = File.Create(fileName);
             bf.Serialize(file, data);
             file.Close();
         } 

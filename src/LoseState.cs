@@ -256,9 +256,9 @@ public class LoseState : DNGameState
 	void OnBlinkMiddle()
 	{
 		// Built at full flash, while the white overlay hides the swap.
+		NativeShare.GetInstance().PrepareScreenshotTexture();
 		RunPhotoAnim();
 		blinkPic.DOFade(0f, 0.15f);
-		NativeShare.GetInstance().PrepareScreenshotTexture();
 		blinkPic.DOFade(0f, 0.15f).OnComplete(() => 
 		{blinkPic.gameObject.SetActive(false);						 				
 		});	

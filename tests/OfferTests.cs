@@ -24,6 +24,14 @@ public class OfferTests : Game
 		Run(0.8f);
 		Assert.Equal((1, 1), (continued, lost));
 		Assert.False(offer);
+		offer = Push<ContinueForAdsState>("continueforadsstate");
+		offer.SetCallBack(() => continued++, () => lost++);
+		Run(6.9f);
+		Input.PressBack();
+		PlayerLoop.Frame(0.2f);
+		Run(0.8f);
+		Assert.Equal((1, 2), (continued, lost));
+		Assert.Equal(typeof(MainMenuState), Top.GetType());
 	}
 
 	[Fact]
@@ -48,6 +56,15 @@ public class OfferTests : Game
 		Assert.Equal("0", PlayState.GetInstance().coinsPanel.label.text);
 		Run(0.8f);
 		Assert.Equal((1, 0), (continued, lost));
+		Data.AddCoins(19);
+		offer = Push<ContinueForStarsState>("continueforstarsstate");
+		offer.SetCallBack(() => continued++, () => lost++);
+		Run(0.1f);
+		Input.PressBack();
+		Press(offer.buttonStars);
+		Run(0.8f);
+		Assert.Equal((2, 0), (continued, lost));
+		Assert.Equal(typeof(MainMenuState), Top.GetType());
 	}
 
 	[Fact]

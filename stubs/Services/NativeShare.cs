@@ -13,17 +13,20 @@ public class NativeShare
 		return instance ??= new NativeShare();
 	}
 
+	/// <summary>
+	/// The screenshot taken by the last PrepareScreenshotTexture; null before the first.
+	/// </summary>
 	public Texture2D GetScreenshotTexture()
 	{
-		return new Texture2D(1080, 1920);
+		return prepared;
 	}
 
 	/// <summary>
-	/// Keeps the screenshot to share.
+	/// Takes the screenshot to show and share.
 	/// </summary>
 	public void PrepareScreenshotTexture()
 	{
-		prepared = GetScreenshotTexture();
+		prepared = new Texture2D(1080, 1920);
 	}
 
 	public void ShareScreenshotWithText(string text)
