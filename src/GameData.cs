@@ -152,7 +152,7 @@ public class GameData
         for ( int i = 1; i < HatChallenges.GetInstance().all.Length; ++i ) {
             HatChallengeBase challenge = HatChallenges.GetInstance().all[i];
             if (challenge.IsCompleted() && !IsHatUnlocked(i)) {
-                UnlockNewCharacter(i);
+                UnlockNewHat(i);
                 if (is_lose_state) {
                     StatisticsManager.GetInstance().ReportGA("HatLevelBuy:HatID", i);
                     // On the lose screen the unlock popup is deferred by the given delay, and the
@@ -171,7 +171,7 @@ public class GameData
         return false;
     }
 
-    private void UnlockNewCharacter(int id)
+    private void UnlockNewHat(int id)
     {
         if (!data.unlockedHats.Contains(id)) {
             data.unlockedHats.Add(id);
@@ -324,9 +324,9 @@ public class GameData
         ReportHatChallengeAction(HatChallengeAction.endGameInChallengeMode, data.challengeGamesPlayed);
     }
 
-    public bool CanShowShare(int round) 
+    public bool CanShowShare(int score) 
     {
-        if (round > Constants.SHARE_MIN_SCORE && gameplaysBeforeShare <= 0)
+        if (score > Constants.SHARE_MIN_SCORE && gameplaysBeforeShare <= 0)
             return true;
         return false;
     }
@@ -355,8 +355,8 @@ public class GameData
     public bool IsVibrationOn()
         { return data.vibrationOn; }
 
-    public void SetCurrentSkin(int ball_id) 
-        { data.currentSkin = ball_id; }
+    public void SetCurrentSkin(int skin_id) 
+        { data.currentSkin = skin_id; }
 
 
     //Gift
@@ -627,9 +627,9 @@ public class GameData
         { return data.upgradeRainbow; }
     public float GetRainbowUpgradeCoeff() 
     {
-        float[] rainbow_prices = new float[] { 1, 1.10f, 1.20f, 1.30f, 1.4f };
+        float[] rainbow_levels = new float[] { 1, 1.10f, 1.20f, 1.30f, 1.4f };
         // Clamped to 0..4, so a level of 5 or more still returns 1.4.
-        return rainbow_prices[Mathf.Clamp(data.upgradeRainbow, 0, rainbow_prices.Length - 1)];
+        return rainbow_levels[Mathf.Clamp(data.upgradeRainbow, 0, rainbow_levels.Length - 1)];
     }
 
     public void ResetAllData() 

@@ -35,14 +35,14 @@ public class GiftState : DNGameState
 		coinsText.color = new Color(coinsText.color.r, coinsText.color.g, coinsText.color.b, 0);
 		coinsSprite.color = new Color(1f, 1f, 1f, 0);
 		buttonBack.SetHandler(OnBackTouch);
-		// 30 ticks, first after 0.8 seconds; SpawnGiftBox re-randomizes each later interval.
-		timer = new DNTimer(SpawnGiftBox, 0.8f, 30);
+		// 30 ticks, first after 0.8 seconds; SpawnGiftCoin re-randomizes each later interval.
+		timer = new DNTimer(SpawnGiftCoin, 0.8f, 30);
 		AddGameObject(timer);
 		// Reveal at 3.8 seconds, timed to follow the coin shower.
 		AddGameObject(new DNTimer(ShowPrize, 3.8f));
 	}
 
-	void SpawnGiftBox()
+	void SpawnGiftCoin()
 	{	
 		timer.SetTickTime(Random.Range(0.03f, 0.18f));			
 		PlayState.GetInstance().SpawnGiftCoin();
