@@ -67,8 +67,8 @@ public class LoseState : DNGameState
 
 		// Touches and back are blocked 1.5 seconds while a newly unlocked hat is shown here; with
 		// no unlock they work at once.
-		float time = lockTime = 1.5f;
-		bool showOnThisScreen = GameData.GetInstance().CheckNewHatUnlocked(true, time);
+		lockTime = 1.5f;
+		bool showOnThisScreen = GameData.GetInstance().CheckNewHatUnlocked(true, lockTime);
 		
 		if(!showOnThisScreen)
 		{
